@@ -21,11 +21,7 @@ namespace ElneVex
             [JsonProperty("responseObject", Required = Required.Default)]
             public ArrayList ResponseObject { get; set; }
 
-            /// <summary>
-            /// The JSON key includes a trailing space, so only a property spelled that way fills
-            /// Message; otherwise it stays null in error texts.
-            /// </summary>
-            [JsonProperty("message ", Required = Required.Default)]
+            [JsonProperty("message", Required = Required.Default)]
             public string Message { get; set; }
         }
 
@@ -38,7 +34,7 @@ namespace ElneVex
             [JsonProperty("responseObject", Required = Required.Default)]
             public string ResponseObject { get; set; }
 
-            [JsonProperty("message ", Required = Required.Default)]
+            [JsonProperty("message", Required = Required.Default)]
             public string Message { get; set; }
         }
         private static readonly String NCALayerURL = "wss://127.0.0.1:13579";
@@ -46,7 +42,7 @@ namespace ElneVex
 
         private static async Task<bool> Connect(SslProtocols sslProtocols)
         {
-            if (NCALayerConnection != null && NCALayerConnection.IsConnected)
+            if (NCALayerConnection != null && NCALayerConnection.ReadyState == WebSocketState.Open)
             {
                 return true;
             }

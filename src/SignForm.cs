@@ -77,7 +77,7 @@ namespace ElneVex
                 textBoxDocumentId.Text = documentId;
                 textBoxNewDocumentDescription.Text = documentDescription;
                 // Needed because assigning false to an already unchecked box raises no
-                // CheckStateChanged, so the handler would not disable the description box.
+                // CheckedChanged, so the handler would not disable the description box.
                 textBoxNewDocumentDescription.Enabled = false;
             }
 
@@ -163,9 +163,9 @@ namespace ElneVex
             }
 
             SigningProgressForm signingProgressForm = new SigningProgressForm(
-                filePath: textBoxFilePath.Text, 
+                fileNameFull: textBoxFilePath.Text, 
                 documentId: textBoxDocumentId.Text,
-                newDocumentDescription: textBoxNewDocumentDescription.Text,
+                documentDescription: textBoxNewDocumentDescription.Text,
                 newDocument: checkBoxNewDocument.Checked,
                 copyFile: checkBoxCopyFile.Checked,
 				emailNotificationsRecipients: emailNotificationsRecipients);

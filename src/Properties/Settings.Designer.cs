@@ -10,5 +10,14 @@ namespace ElneVex.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://belriro.example/")]
+        public string BelriroBaseURL {
+            get {
+                return ((string)(this["BelriroBaseURL"]));
+            }
+        }
     }
 }
