@@ -113,7 +113,7 @@ namespace ElneVex.Tests
         public void NCALayerErrorAnswerShowsItsCodeAndMessage()
         {
             StandIns.StartNCALayer("AKKaztokenStore");
-            Assert.Contains("NCALayer вернул код ошибки (500) и сообщение \"", Run(Ui.NewFile("empty.txt", ""), "", true));
+            Assert.Matches("NCALayer вернул код ошибки \\(500\\) и сообщение \"[^\"]+\"", Run(Ui.NewFile("empty.txt", ""), "", true));
         }
 
         [Fact]
