@@ -103,7 +103,7 @@ JsonObject Answer(string text)
         cms.ComputeSignature(new CmsSigner(signer) { IncludeOption = X509IncludeOption.EndCertOnly });
         return new JsonObject { ["code"] = "200", ["responseObject"] = Convert.ToBase64String(cms.Encode()) };
     }
-    catch (Exception exception) when (exception is JsonException or CryptographicException or InvalidOperationException or NullReferenceException or ArgumentException)
+    catch (Exception exception)
     {
         return Error(exception.Message);
     }
