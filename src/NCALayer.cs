@@ -63,12 +63,11 @@ namespace ElneVex
             // The first incoming message, not the OnOpen event, is taken as proof the link works,
             // so the service must send something after the handshake or the await below waits
             // indefinitely.
-            EventHandler<MessageEventArgs> onOpen = (sender, e) => tcs.SetResult(true);
-            EventHandler<ErrorEventArgs> onError = (sender, e) => tcs.SetResult(false);
-            // Connect completes only through one of these handlers; if the socket closes after a
-            // first message already set the result, SetResult throws, so a second completion is
-            // not tolerated.
-            EventHandler<CloseEventArgs> onClose = (sender, e) => tcs.SetResult(false);
+            EventHandler<MessageEventArgs> onOpen = (sender, e) => tcs.TrySetResult(true);
+            EventHandler<ErrorEventArgs> onError = (sender, e) => tcs.TrySetResult(false);
+            // Connect completes only through one of these handlers; the first one to fire decides,
+            // and a later error, close or message before they are detached is ignored.
+            EventHandler<CloseEventArgs> onClose = (sender, e) => tcs.TrySetResult(false);
 
             NCALayerConnection.OnMessage += onOpen;
             NCALayerConnection.OnError += onError;

@@ -55,6 +55,7 @@ namespace ElneVex
                 if (openFileDialogFileToSign.ShowDialog() != DialogResult.OK)
                 {
                     this.Close();
+                    return;
                 }
 
                 textBoxFileName.Text = openFileDialogFileToSign.SafeFileName;
@@ -158,7 +159,13 @@ namespace ElneVex
                 // appending.
                 if (Array.IndexOf(knownEmailNotificationsRecipients, textBoxEmailNotificationsRecipients.Text) == -1)
                 {
-                    File.AppendAllLines(KnownEmailNotificationsRecipientsFile, new string[] { textBoxEmailNotificationsRecipients.Text });
+                    // A folder that can't be written to, such as Program Files, leaves the line
+                    // unsaved, and signing goes on.
+                    try
+                    {
+                        File.AppendAllLines(KnownEmailNotificationsRecipientsFile, new string[] { textBoxEmailNotificationsRecipients.Text });
+                    }
+                    catch { }
                 }
             }
 

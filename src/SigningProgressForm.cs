@@ -140,7 +140,15 @@ namespace ElneVex
                 return;
             }
 
-            DocumentData = File.ReadAllBytes(FileNameFull);
+            try
+            {
+                DocumentData = File.ReadAllBytes(FileNameFull);
+            }
+            catch (Exception exceptionIO)
+            {
+                Fail("Не удалось считать файл в память: " + exceptionIO.Message);
+                return;
+            }
             #endregion
 
             #region Get Token First
@@ -271,10 +279,17 @@ namespace ElneVex
                 string copyFileNameWithId = IdUtils.InsertIdIntoFileName(FileNameWithoutId, DocumentId);
                 string copyFilePathAndNameWithId = Path.Combine(Path.GetDirectoryName(FileNameFull), copyFileNameWithId);
                 // An existing file with the id in its name is left as is. File.Copy without
-                // overwrite would throw on it.
+                // overwrite would throw on it. A failed copy is reported and the link still shown.
                 if (!File.Exists(copyFilePathAndNameWithId))
                 {
-                    File.Copy(FileNameFull, copyFilePathAndNameWithId);
+                    try
+                    {
+                        File.Copy(FileNameFull, copyFilePathAndNameWithId);
+                    }
+                    catch (Exception exceptionIO)
+                    {
+                        UpdateStatus("Не удалось скопировать подписанный файл: " + exceptionIO.Message);
+                    }
                 }
                 #endregion
             }

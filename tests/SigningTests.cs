@@ -16,12 +16,12 @@ namespace ElneVex.Tests
             return Ui.Get<TextBox>(progress, "textBoxSigningStatus").Text;
         }
 
-        static string Run(string file, string documentId, bool newDocument)
+        static string Run(string file, string documentId, bool newDocument, bool copyFile = false)
         {
             string status = null;
             Ui.Run(async () =>
             {
-                new SigningProgressForm(file, documentId, Path.GetFileName(file), newDocument, false, new string[0]).Show();
+                new SigningProgressForm(file, documentId, Path.GetFileName(file), newDocument, copyFile, new string[0]).Show();
                 status = Status(await Ui.Ended());
             });
             return status;
@@ -71,6 +71,16 @@ namespace ElneVex.Tests
         }
 
         [Fact]
+        public void FailedCopyStillShowsTheLink()
+        {
+            StandIns.StartNCALayer("AKKaztokenStore");
+            // The name fits the file system's limit, the same name with the id does not.
+            var status = Run(Ui.NewFile("Договор поставки медицинского оборудования и расходных материалов для городской поликлиники номер семь на период с января по декабрь.txt", "text"), "", true, true);
+            Assert.Contains("Не удалось скопировать подписанный файл: ", status);
+            Assert.Contains("успешно зарегистрирова", status);
+        }
+
+        [Fact]
         public void LinkIsCopiedAndCloseEndsTheProgram()
         {
             StandIns.StartNCALayer("AKKaztokenStore");
@@ -100,6 +110,15 @@ namespace ElneVex.Tests
             var status = Run(Ui.NewFile("report.txt", "text"), "", true);
             Assert.Contains("Повторная попытка подключения к NCALayer (9).", status);
             Assert.Contains("обнуражуить его на вашем компьютере не удалось", status);
+        }
+
+        [Fact]
+        public void FileOpenElsewhereFailsTheRun()
+        {
+            StandIns.StartNCALayer("AKKaztokenStore");
+            var file = Ui.NewFile("report.txt", "text");
+            using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                Assert.Contains("Не удалось считать файл в память: ", Run(file, "", true));
         }
 
         [Fact]
