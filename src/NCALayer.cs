@@ -26,7 +26,7 @@ namespace ElneVex
         }
 
         [JsonObject(MemberSerialization.OptIn)]
-        private class СreateCAdESFromBase64Response
+        private class CreateCMSSignatureFromBase64Response
         {
             [JsonProperty("code", Required = Required.Always)]
             public string Code { get; set; }
@@ -235,10 +235,10 @@ namespace ElneVex
             }
             String response = await tcs.Task;
 
-            СreateCAdESFromBase64Response resp;
+            CreateCMSSignatureFromBase64Response resp;
             try
             {
-                resp = JsonConvert.DeserializeObject<СreateCAdESFromBase64Response>(response);
+                resp = JsonConvert.DeserializeObject<CreateCMSSignatureFromBase64Response>(response);
             }
             catch
             {
