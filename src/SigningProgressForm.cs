@@ -153,7 +153,7 @@ namespace ElneVex
 
             #region Get Token First
             UpdateStatus("Запрашиваем список доступных типов устройств.");
-            string tokenCmsBase64;
+            string storageType;
             string[] activeTokens;
             try
             {
@@ -186,13 +186,13 @@ namespace ElneVex
                 }
                 else
                 {
-                    tokenCmsBase64 = "PKCS12";
+                    storageType = "PKCS12";
                 }
 
             }
             else
             {
-                tokenCmsBase64 = activeTokens[0];
+                storageType = activeTokens[0];
             }
             #endregion                
 
@@ -214,7 +214,7 @@ namespace ElneVex
 
             try
             {
-                signatureBase64 = await NCALayer.CreateCMSSignatureFromBase64(tokenCmsBase64, documentDataBase64);
+                signatureBase64 = await NCALayer.CreateCMSSignatureFromBase64(storageType, documentDataBase64);
             }
             catch (Exception exceptionNCAL)
             {
