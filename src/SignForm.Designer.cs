@@ -96,7 +96,7 @@ namespace ElneVex
             this.checkBoxNewDocument.TabIndex = 4;
             this.checkBoxNewDocument.Text = "Подписать как новый документ";
             this.checkBoxNewDocument.UseVisualStyleBackColor = true;
-            this.checkBoxNewDocument.CheckedChanged += new System.EventHandler(this.checkBoxNewDocument_CheckStateChanged);
+            this.checkBoxNewDocument.CheckedChanged += new System.EventHandler(this.checkBoxNewDocument_CheckedChanged);
             // 
             // groupBoxRegisteredDocument
             // 
@@ -271,7 +271,7 @@ namespace ElneVex
             this.Name = "SignForm";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "BELRIRO Desktop для Windows: подписание";
-            this.Shown += new System.EventHandler(this.SignForm_Load);
+            this.Shown += new System.EventHandler(this.SignForm_Shown);
             this.groupBoxFileInfo.ResumeLayout(false);
             this.groupBoxFileInfo.PerformLayout();
             this.groupBoxRegisteredDocument.ResumeLayout(false);

@@ -23,7 +23,7 @@ namespace ElneVex
         {
             InitializeComponent();
 
-            // A missing or nonexistent path leaves the path box empty, so SignForm_Load asks for a
+            // A missing or nonexistent path leaves the path box empty, so SignForm_Shown asks for a
             // file.
             if (!String.IsNullOrEmpty(filePath) && File.Exists(filePath))
             {
@@ -48,7 +48,7 @@ namespace ElneVex
             this.textBoxEmailNotificationsRecipients.AutoCompleteSource = AutoCompleteSource.CustomSource;
         }
 
-        private void SignForm_Load(object sender, EventArgs e)
+        private void SignForm_Shown(object sender, EventArgs e)
         {
             if (String.IsNullOrEmpty(textBoxFilePath.Text))
             {
@@ -85,7 +85,7 @@ namespace ElneVex
             this.Activate();
         }
 
-        private void checkBoxNewDocument_CheckStateChanged(object sender, EventArgs e)
+        private void checkBoxNewDocument_CheckedChanged(object sender, EventArgs e)
         {
             if (checkBoxNewDocument.Checked)
             {
